@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using com.galnotia.sw.model.client.system;
-using com.galnotia.sw.core.system.Cache;
+using static com.galnotia.sw.core.system.Cache;
 using Newtonsoft.Json;
 
 namespace com.galnotia.sw.client.proxy.standard

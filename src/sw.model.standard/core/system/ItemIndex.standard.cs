@@ -1,0 +1,7 @@
+namespace com.galnotia.sw.model.core.system
+{
+    public class ItemIndex
+    {
+    }
+
+}

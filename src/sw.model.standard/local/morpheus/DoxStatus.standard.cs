@@ -1,0 +1,7 @@
+namespace com.galnotia.sw.model.local.morpheus
+{
+    public class DoxStatus
+    {
+    }
+
+}
