@@ -77,6 +77,8 @@ namespace BackEnd
             Authenticated.MapPost("/register/mandate/{MandateId:guid}", (Guid MandateId) =>
                 Mandates.Any(Mandate => Mandate.Id == MandateId) ? Results.Ok() : Results.NotFound());
 
+            Morpheus.Map(App.MapGroup("/sw/local/morpheus/dox").AddEndpointFilter(RequireSession), App.Configuration);
+
             return App;
         }
 
