@@ -13,21 +13,21 @@ namespace com.galnotia.sw.core.system
         // 1.) Ein Objekt im Cache ablegen
         public void Add(object Entity)
         {
-            lock (Objects) { Objects.Add(Entity); }
+            Objects.Add(Entity);
         }
 
 
         // 2.) Das abgelegte Objekt vom Typ T holen, sonst null
         public T Get<T>()
         {
-            lock (Objects) { return Objects.OfType<T>().FirstOrDefault(); }
+            return Objects.OfType<T>().FirstOrDefault();
         }
 
 
         // 3.) Cache leeren, damit Init ihn neu befüllen kann
         public void Dispose()
         {
-            lock (Objects) { Objects.Clear(); }
+            Objects.Clear();
         }
 
     }
