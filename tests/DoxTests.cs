@@ -32,7 +32,7 @@ namespace com.galnotia.sw.client.proxy.standard.tests
 
 
         [Fact]
-        public async Task Upload_AnswersNewDoxAndNullForEmptyData()
+        public async Task Upload_AnswersNewDoxAndNullForEmptyDataOrEndedSession()
         {
             await using WebApplication App = await StartAsync();
             Guid DirectoryId = Guid.NewGuid();
@@ -43,6 +43,9 @@ namespace com.galnotia.sw.client.proxy.standard.tests
             Assert.Equal("a.txt", Dox.FileName);
             Assert.Equal(DirectoryId, Dox.DirectoryId);
             Assert.Null(await DoxProxy.UploadFileAsync(new byte[0], "b.txt"));
+
+            await Server.LogoutAsync();
+            Assert.Null(await UploadAsync("invoice", "c.txt", DirectoryId));
         }
 
 

@@ -16,14 +16,15 @@ namespace com.galnotia.sw.client.proxy.standard.tests
         private const string SettingsName = "com.galnotia.sw.client.proxy.standard";
 
         [Fact]
-        public void Init_WithoutStoredSettings_WritesDefaultsThatGetAnswers()
+        public void Init_WithoutStoredSettings_WritesAndReadsDefaultsWithoutSession()
         {
             File.Delete(Path.Combine(AppContext.BaseDirectory, SettingsName + ".json"));
 
-            system.CacheGlobal.Init(null);
+            Assert.True(system.CacheGlobal.Init(null));
 
             Assert.NotNull(Entity.Read<CacheGlobal>(SettingsName, ""));
             Assert.Equal("203.0.113.10", system.CacheGlobal.Get().ClientConnections[0].Hostname);
+            Assert.False(system.CacheGlobal.Get().Session.IsAuthenticated);
         }
 
 

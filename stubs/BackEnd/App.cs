@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace BackEnd
 {
@@ -18,11 +19,16 @@ namespace BackEnd
     {
         public static WebApplication Build(string[] Args)
         {
-            WebApplication App = WebApplication.CreateBuilder(new WebApplicationOptions() { Args = Args, ContentRootPath = AppContext.BaseDirectory }).Build();
+            WebApplicationBuilder Builder = WebApplication.CreateBuilder(new WebApplicationOptions() { Args = Args, ContentRootPath = AppContext.BaseDirectory });
+            Builder.Services.AddProblemDetails();
+            WebApplication App = Builder.Build();
 
             Credential User = App.Configuration.GetSection("User").Get<Credential>();
             List<Mandate> Mandates = App.Configuration.GetSection("Mandates").Get<List<Mandate>>();
             ConcurrentDictionary<Guid, Session> Sessions = new ConcurrentDictionary<Guid, Session>();
+
+            // 0.) Fehler wie ein echter Server mit einem Body (ProblemDetails) beantworten
+            App.UseStatusCodePages();
 
             // 1.) Die Session-Id vorn im Pfad prüfen und abnehmen; ohne Session-Id kommt "//sw/..." an
             App.Use(async (Context, Next) =>

@@ -50,8 +50,9 @@ namespace com.galnotia.sw.client.proxy.standard.system
                 {
                     Stored = Entity.Read<model.client.system.CacheGlobal>(CACHEGLOBALFILE, "");
 
-                    // 5. Gab es den Cache noch nicht, versuchen ihm anzulegen
+                    // 5. Gab es den Cache noch nicht, versuchen ihm anzulegen und neu einzulesen
                     if (Stored == null) if (!CreateDefault()) throw new Exception("Default Config file could not be created");
+                    if (Stored == null) Stored = Entity.Read<model.client.system.CacheGlobal>(CACHEGLOBALFILE, "");
 
                     // 6. Und sofern wir nun einen Cache haben, diesen auch in den Global einsetzen
                     if (Stored != null)
@@ -120,8 +121,6 @@ namespace com.galnotia.sw.client.proxy.standard.system
                 NewCache.ClientConnections = new List<ClientConnection>();
                 NewCache.ClientConnections.Add(new ClientConnection());
                 NewCache.Session = new Session() { Id = Guid.Empty, IsAuthenticated = false, IsRegistered = false   };
-
-                NewCache.Session = new Session() { Id = new Guid("00000000-0000-0000-0000-000000000001"), IsAuthenticated = true, IsRegistered = true };
 
                 NewCache.ClientConnections[0].Hostname = "203.0.113.10";
 

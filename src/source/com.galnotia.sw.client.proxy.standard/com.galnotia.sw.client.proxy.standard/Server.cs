@@ -332,6 +332,7 @@ namespace com.galnotia.sw.client.proxy.standard
                             if (Data == null)
                             {
                                 HttpResponseMessage Result = await HttpClient.PostAsync(await ResolveUrlAsync(MethodUrl, ClientConnection, NoSessionId), null);
+                                if (Result.StatusCode != System.Net.HttpStatusCode.OK) return default(TE);
                                 string ResultContent = await Result.Content.ReadAsStringAsync();
                                 return JsonConvert.DeserializeObject<TE>(ResultContent);
                             }
@@ -340,6 +341,7 @@ namespace com.galnotia.sw.client.proxy.standard
                             {
                                 StringContent.Headers.ContentType = new MediaTypeHeaderValue(MediaTypeHeader);
                                 HttpResponseMessage Result = await HttpClient.PostAsync(await ResolveUrlAsync(MethodUrl, ClientConnection, NoSessionId), StringContent);
+                                if (Result.StatusCode != System.Net.HttpStatusCode.OK) return default(TE);
                                 string ResultContent = await Result.Content.ReadAsStringAsync();
                                 return JsonConvert.DeserializeObject<TE>(ResultContent);
                             }
@@ -373,6 +375,7 @@ namespace com.galnotia.sw.client.proxy.standard
                             if (Data == null)
                             {
                                 HttpResponseMessage Result = await HttpClient.PostAsync(await ResolveUrlAsync(MethodUrl, ClientConnection, NoSessionId), null);
+                                if (Result.StatusCode != System.Net.HttpStatusCode.OK) return default(TE);
                                 string ResultContent = await Result.Content.ReadAsStringAsync();
                                 return JsonConvert.DeserializeObject<TE>(ResultContent);
                             }
@@ -383,6 +386,7 @@ namespace com.galnotia.sw.client.proxy.standard
                             {
                                 StringContent.Headers.ContentType = new MediaTypeHeaderValue(MediaTypeHeader);
                                 HttpResponseMessage Result = await HttpClient.PostAsync(await ResolveUrlAsync(MethodUrl, ClientConnection, NoSessionId), StringContent);
+                                if (Result.StatusCode != System.Net.HttpStatusCode.OK) return default(TE);
                                 string ResultContent = await Result.Content.ReadAsStringAsync();
                                 return JsonConvert.DeserializeObject<TE>(ResultContent);
                             }
@@ -420,6 +424,7 @@ namespace com.galnotia.sw.client.proxy.standard
                                 MultipartFormDataContent.Add(new ByteArrayContent(DataFile), "File", DataFileName);
                                 if (Data != null && !string.IsNullOrWhiteSpace(DataName)) MultipartFormDataContent.Add(new StringContent(JsonConvert.SerializeObject(Data)), DataName);
                                 HttpResponseMessage Result = await HttpClient.PostAsync(await ResolveUrlAsync(MethodUrl, ClientConnection, NoSessionId), MultipartFormDataContent);
+                                if (Result.StatusCode != System.Net.HttpStatusCode.OK) return default(TE);
                                 string ResultContent = await Result.Content.ReadAsStringAsync();
                                 return JsonConvert.DeserializeObject<TE>(ResultContent);
                             }
