@@ -81,7 +81,7 @@ namespace com.galnotia.sw.client.proxy.standard
      
                 return true;
             }
-            catch (Exception e1)
+            catch (Exception)
             {
                 return false;
             }
@@ -195,9 +195,7 @@ namespace com.galnotia.sw.client.proxy.standard
 
                 if (MethodUrl.EndsWith(@"/") || MethodUrl.EndsWith(@"\")) MethodUrl = MethodUrl.Remove(MethodUrl.Length - 1, 1);
 
-                CacheGlobal CacheGlobal = await system.CacheGlobal.GetAsync();
-
-                string Url = $"{ClientConnection.Protocol}://{ClientConnection.Hostname}:{ClientConnection.Port}/{(NoSessionId ? "" : Session.Id.ToString(MediaGuidFormat))}{MethodUrl}"; ;
+                string Url = $"{ClientConnection.Protocol}://{ClientConnection.Hostname}:{ClientConnection.Port}/{(NoSessionId ? "" : Session.Id.ToString(MediaGuidFormat))}{MethodUrl}";
 
                 Url = Url.Replace("##TOKEN##", ClientConnection.Token.ToString(MediaGuidFormat));
 
@@ -232,13 +230,13 @@ namespace com.galnotia.sw.client.proxy.standard
                             return JsonConvert.DeserializeObject<TE>(await Result.Content.ReadAsStringAsync());
                         }
                     }
-                    catch (Exception e) { continue; }
+                    catch (Exception) { continue; }
                     finally { }
                 }
 
                 throw new Exception("Could not find any valid ClientConnection");
             }
-            catch (Exception e) { return default(TE); }
+            catch (Exception) { return default(TE); }
             finally { }
         }
 
@@ -262,13 +260,13 @@ namespace com.galnotia.sw.client.proxy.standard
                             return Result.StatusCode != System.Net.HttpStatusCode.OK ? false : true;
                         }
                     }
-                    catch (Exception e) { continue; }
+                    catch (Exception) { continue; }
                     finally { }
                 }
 
                 throw new Exception("Could not find any valid ClientConnection");
             }
-            catch (Exception e) { return false; }
+            catch (Exception) { return false; }
             finally { }
         }
 
@@ -304,13 +302,13 @@ namespace com.galnotia.sw.client.proxy.standard
                             }
                         }
                     }
-                    catch (Exception e) { continue; }
+                    catch (Exception) { continue; }
                     finally { }
                 }
                 
                 throw new Exception("Could not find any valid ClientConnection");
             }
-            catch (Exception e) { return false; }
+            catch (Exception) { return false; }
             finally { }
         }
 
@@ -347,13 +345,13 @@ namespace com.galnotia.sw.client.proxy.standard
                             }
                         }
                     }
-                    catch (Exception e) { continue; }
+                    catch (Exception) { continue; }
                     finally { }
                 }
 
                 throw new Exception("Could not find any valid ClientConnection");
             }
-            catch (Exception e) { return default(TE); }
+            catch (Exception) { return default(TE); }
             finally { }
         }
 
@@ -392,13 +390,13 @@ namespace com.galnotia.sw.client.proxy.standard
                             }
                         }
                     }
-                    catch (Exception e) { continue; }
+                    catch (Exception) { continue; }
                     finally { }
                 }
 
                 throw new Exception("Could not find any valid ClientConnection");
             }
-            catch (Exception e) { return default(TE); }
+            catch (Exception) { return default(TE); }
             finally { }
         }
 
@@ -430,13 +428,13 @@ namespace com.galnotia.sw.client.proxy.standard
                             }
                         }
                     }
-                    catch (Exception e) { continue; }
+                    catch (Exception) { continue; }
                     finally { }
                 }
 
                 throw new Exception("Could not find any valid ClientConnection");
             }
-            catch (Exception e) { return default(TE); }
+            catch (Exception) { return default(TE); }
             finally { }
         }
 
@@ -466,13 +464,13 @@ namespace com.galnotia.sw.client.proxy.standard
                             }
                         }
                     }
-                    catch (Exception e) { continue; }
+                    catch (Exception) { continue; }
                     finally { }
                 }
 
                 throw new Exception("Could not find any valid ClientConnection");
             }
-            catch (Exception e) { return false; }
+            catch (Exception) { return false; }
             finally { }
         }
         #endregion
