@@ -3,9 +3,6 @@ using System.Linq;
 
 namespace com.galnotia.sw.client.proxy.standard.data
 {
-    using System;
-    using System.Linq;
-
     public static class ConnectionStringParser
     {
         public static string GetValue(string ConnectionString, string Key)
